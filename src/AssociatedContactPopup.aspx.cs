@@ -1,0 +1,64 @@
+using System;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.Core;
+using Welririx.Core.Logging;
+using Welririx.Core.SqlDom;
+using Welririx.Core.Utils;
+using Welririx.Search;
+using Welririx.LandManagement;
+using Welririx.UI.Web.Visual;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Resources
+{
+    /// <summary>
+    /// C#.NET web page.
+    /// </summary>
+    public class AssociatedContactPopup : Welririx.UI.Web.Controls.Page
+    {
+        /// <summary>
+        /// The fields are wired by name to the controls declared in the page markup, so a rename
+        /// must be made in both places.
+        /// </summary>
+        protected Welririx.UI.Web.Controls.NavigationBar Navigationbar1;
+        protected Welririx.UI.Web.Controls.UserControlContainer uccAssociatedContact;
+
+        #region Web Form Designer generated code
+        override protected void OnInit(EventArgs e)
+        {
+            //
+            // CODEGEN: This call is required by the ASP.NET Web Form Designer.
+            //
+            InitializeComponent();
+            // InitializeComponent runs before base.OnInit so the Load handler is attached before
+            // the base page starts its own initialization.
+            base.OnInit(e);
+        }
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+        #endregion
+
+        //*****************************************************************************
+        /// <summary>
+        /// Page event - occurs when page is initially loaded
+        /// </summary>
+        //*****************************************************************************
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.Core;
+using Welririx.Core.BpmCore;
+using Welririx.Core.Logging;
+using Welririx.Core.SqlDom;
+using Welririx.Core.Utils;
+using Welririx.LandManagement;
+using Welririx.UI.Web.Visual;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Resources
+{
+	/// <summary>
+	/// C#.NET web page.
+	/// </summary>
+	public class ManufacturerInfoViewer : Welririx.UI.Web.Controls.InfoViewerPage
+	{
+        /// <summary>
+        /// The field names must match the control IDs in the viewer markup; EBCode is the target of
+        /// the duplicate-code message.
+        /// </summary>
+        protected Welririx.UI.Web.Controls.EditBox EBCode;
+        protected Welririx.UI.Web.Controls.EditBox EBEffectiveDate;
+        protected Welririx.UI.Web.Controls.EditBox EBExpireDate;
+		protected Welririx.UI.Web.Controls.TabPane TPViewer;
+		protected Welririx.UI.Web.Controls.TabPage tabPage1;
+		protected Welririx.UI.Web.Controls.TabPage tabPage2;
+		protected Welririx.UI.Web.Controls.TabPage tabPage3;
+		protected Welririx.UI.Web.Controls.TabPage tabPage4;
+		protected Welririx.UI.Web.Controls.TabPage tabPage5;
+        protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
+        protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
+
+        #region Web Form Designer generated code
+        override protected void OnInit(EventArgs e)
+        {
+            //
+            // CODEGEN: This call is required by the ASP.NET Web Form Designer.
+            //
+            InitializeComponent();
+            base.OnInit(e);
+        }
+        
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {    
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+        #endregion
+
+        //*****************************************************************************
+        /// <summary>
+        /// Page event - occurs when page is initially loaded
+        /// </summary>
+        //*****************************************************************************
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+            // The viewer sets its title only at load time, unlike the create page.
+            HeaderTitle = "Manufacturer InfoViewer";
+        }
+	}
+}
