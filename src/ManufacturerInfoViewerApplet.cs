@@ -227,9 +227,7 @@ namespace Welririx.Resources
 					}
 					else
 					{
-						// The result of the base update is not used, so this method reports
-						// success even when the update fails.
-						base.DefaultUpdateRule();
+						aResult = base.DefaultUpdateRule();
 					}
 				}
 			}
