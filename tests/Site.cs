@@ -101,7 +101,11 @@ namespace Welririx.Resources.Tests
 		}
 
 		/// <summary>The value of the page's text field whose name ends with part.</summary>
-		public string Value(string part) { return WebUtility.HtmlDecode(Regex.Match(Html, "name=\"" + Regex.Escape(Field(part)) + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value); }
+		public string Value(string part)
+		{
+			string input = Regex.Match(Html, "<input[^>]*name=\"" + Regex.Escape(Field(part)) + "\"[^>]*>").Value;
+			return WebUtility.HtmlDecode(Regex.Match(input, "value=\"([^\"]*)\"").Groups[1].Value);
+		}
 
 		/// <summary>
 		/// Clicks the postback link with this text (or "control:text", of the control whose name has that part), posting the form as shown but for values: field
