@@ -123,7 +123,10 @@ namespace Welririx.Resources.Tests
 				string attributes = input.Groups[1].Value, name = Regex.Match(attributes, "name=\"([^\"]*)\"").Groups[1].Value;
 				bool box = attributes.Contains("type=\"checkbox\"");
 				if (name.Length > 0 && !name.StartsWith("__EVENT") && (!box || attributes.Contains("checked")))
-					form.Add(new KeyValuePair<string, string>(name, box ? "on" : WebUtility.HtmlDecode(Regex.Match(attributes, "value=\"([^\"]*)\"").Groups[1].Value)));
+				{
+					Match value = Regex.Match(attributes, "value=\"([^\"]*)\"");
+					form.Add(new KeyValuePair<string, string>(name, box && !value.Success ? "on" : WebUtility.HtmlDecode(value.Groups[1].Value)));
+				}
 			}
 			for (int i = 0; i < values.Length; i += 2)
 			{

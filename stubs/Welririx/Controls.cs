@@ -67,8 +67,16 @@ namespace Welririx.UI.Web.Controls
 			Applet.VContext.Page.Current = this;
 			Form.Controls.AddAt(0, m_Header);
 			Control view = FindControl("phView");
-			if (view != null && Applet.Ascx != null) view.Controls.Add(LoadControl(Applet.Ascx));
+			if (view != null && Applet.Ascx != null) AddView(view, Applet.Ascx);
 			Restore(this);
+		}
+
+		/// <summary>Loads an .ascx into parent, under an ID that stays the same on the requests after.</summary>
+		internal static void AddView(Control parent, string path)
+		{
+			Control view = parent.Page.LoadControl(path);
+			view.ID = parent.ID + "View";
+			parent.Controls.Add(view);
 		}
 
 		/// <summary>Puts back the tab contents and embedded children of the last request.</summary>
@@ -248,7 +256,7 @@ namespace Welririx.UI.Web.Controls
 			Child = child.Applet;
 			Child.VContext.Page.ViewPage = owner.VContext.Page.ViewPage;
 			Child.VContext.Page.Current = page;
-			Controls.Add(page.LoadControl(Child.Ascx ?? Child.ViewUrl));
+			Welririx.UI.Web.Controls.Page.AddView(this, Child.Ascx ?? Child.ViewUrl);
 		}
 	}
 
@@ -278,7 +286,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			writer.Write("<div class=\"tabs\">");
 			foreach (TabPage tab in Controls)
-				writer.Write(" <a href=\"" + Page.ClientScript.GetPostBackClientHyperlink(this, tab.ID) + "\">" + (tab.HasControls() ? "<b>" + tab.Text + "</b>" : tab.Text) + "</a>");
+				writer.Write(" <a href=\"" + HttpUtility.HtmlAttributeEncode(Page.ClientScript.GetPostBackClientHyperlink(this, tab.ID)) + "\">" + (tab.HasControls() ? "<b>" + tab.Text + "</b>" : tab.Text) + "</a>");
 			writer.Write("</div>");
 			RenderChildren(writer);
 		}
@@ -295,7 +303,7 @@ namespace Welririx.UI.Web.Controls
 		internal void Show(string path)
 		{
 			foreach (Control tab in Parent.Controls) tab.Controls.Clear();
-			Controls.Add(Page.LoadControl(path));
+			Welririx.UI.Web.Controls.Page.AddView(this, path);
 		}
 
 		/// <summary>Shows the .ascx in this tab, now and on the requests after.</summary>
@@ -346,12 +354,13 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		/// <summary>The GridState, with the rows marked and the add row's cells as posted.</summary>
+		/// <summary>The GridState, on a postback with the rows marked and the add row's cells as posted.</summary>
 		public object Value
 		{
 			get
 			{
 				GridState state = State;
+				if (!Page.IsPostBack) return state;
 				state.SelectedRows = (Page.Request.Form.GetValues(UniqueID + "$s") ?? new string[0]).Select(int.Parse).Where(i => i < state.Rows.Count).Select(i => state.Rows[i]).ToList();
 				if (AddRow)
 					foreach (GridColumn column in Columns)
@@ -393,7 +402,7 @@ namespace Welririx.UI.Web.Controls
 
 		string Link(string action, string text)
 		{
-			return " <a href=\"" + Page.ClientScript.GetPostBackClientHyperlink(this, action) + "\">" + text + "</a>";
+			return " <a href=\"" + HttpUtility.HtmlAttributeEncode(Page.ClientScript.GetPostBackClientHyperlink(this, action)) + "\">" + text + "</a>";
 		}
 
 		static string Show(object value)
