@@ -41,7 +41,9 @@ namespace Welririx.Resources
 		/// </summary>
 		public Result DeleteManufacturer()
 		{
-			Result result = BeginTransaction();
+			Result result = Result.Success;
+
+			result = BeginTransaction();
 
 			if (result.IsSuccess)
 			{
@@ -58,7 +60,9 @@ namespace Welririx.Resources
 
 		public Result UpdateManufacturer()
 		{
-			Result result = BeginTransaction();
+			Result result = Result.Success;
+
+			result = BeginTransaction();
 
 			if (result.IsSuccess)
 			{

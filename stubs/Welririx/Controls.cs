@@ -28,7 +28,7 @@ namespace Welririx.UI.Web.Controls
 	{
 		internal VisualApplet Applet;
 		readonly LiteralControl m_Header = new LiteralControl();
-		List<KeyValuePair<string, string>> m_Validation = new List<KeyValuePair<string, string>>();
+		readonly List<KeyValuePair<string, string>> m_Validation = new List<KeyValuePair<string, string>>();
 
 		public string HeaderTitle { get; set; }
 
@@ -165,6 +165,7 @@ namespace Welririx.UI.Web.Controls
 
 	public class InfoViewerPage : Page { }
 
+	/// <summary>The platform's bases of its edit box and button, over ASP.NET's.</summary>
 	public class TextBox : System.Web.UI.WebControls.TextBox { }
 	public class LinkButton : System.Web.UI.WebControls.LinkButton { }
 
@@ -397,7 +398,7 @@ namespace Welririx.UI.Web.Controls
 				page.Run(this, ClientID + "_" + id, Columns.First(c => c.ID == id).PopupMethod);
 			}
 			else if (action.StartsWith("view:"))
-				page.Run(Owner, ClientID, a => Portal.Portal.OpenViewer(Viewer, state.Rows[int.Parse(action.Substring(5))].Key));
+				page.Run(Owner, ClientID, a => Portal.Portal.Open(Viewer, state.Rows[int.Parse(action.Substring(5))].Key));
 		}
 
 		string Link(string action, string text)

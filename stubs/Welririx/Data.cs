@@ -12,13 +12,14 @@ using Mono.Data.Sqlite;
 
 namespace Welririx.Core.Data
 {
-	public enum ComparisonOperator { Equal, StartsWith, IsNull, LessThanOrEqualTo, GreaterThan }
+	public enum ComparisonOperator { StartsWith, IsNull, LessThanOrEqualTo, GreaterThan }
 
-	public enum Concatinator { None, And, Or }
+	/// <summary>And joins conditions conjunctively; None leaves them alternatives (OR).</summary>
+	public enum Concatinator { None, And }
 
 	public abstract class DBOperative
 	{
-		/// <summary>How this condition joins the ones before it.</summary>
+		/// <summary>How this condition joins the ones before it: AND, or OR for None.</summary>
 		public Concatinator Join = Concatinator.And;
 		public object Value;
 
@@ -33,7 +34,7 @@ namespace Welririx.Core.Data
 			string sql = "";
 			foreach (DBOperative op in this)
 			{
-				if (sql.Length > 0) sql += " " + (join ?? (op.Join == Concatinator.Or ? "OR" : "AND")) + " ";
+				if (sql.Length > 0) sql += " " + (join ?? (op.Join == Concatinator.And ? "AND" : "OR")) + " ";
 				sql += op.ToSql(parameters);
 			}
 			return sql;
@@ -53,8 +54,6 @@ namespace Welririx.Core.Data
 			Value = value;
 		}
 
-		internal string Table { get { return Field.Split('.')[0]; } }
-
 		internal override string ToSql(List<object> parameters)
 		{
 			string column = Field.Split('.')[1];
@@ -65,15 +64,14 @@ namespace Welririx.Core.Data
 			{
 				case ComparisonOperator.StartsWith: return column + " LIKE " + p + " || '%'";
 				case ComparisonOperator.LessThanOrEqualTo: return column + " <= " + p;
-				case ComparisonOperator.GreaterThan: return column + " > " + p;
-				default: return column + " = " + p;
+				default: return column + " > " + p;
 			}
 		}
 	}
 
 	/// <summary>
-	/// A parenthesised group of alternatives: join says how the group joins the conditions before
-	/// it, within how its members join each other (None: Or).
+	/// A parenthesised group: join says how the group joins the conditions before it, within how
+	/// its members join each other.
 	/// </summary>
 	public class IDOpNestCollection : DBOperative
 	{

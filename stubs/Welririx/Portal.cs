@@ -69,8 +69,6 @@ namespace Welririx.Portal
 			if (applet.ViewUrl == null) Close(applet);
 			return applet;
 		}
-
-		internal static void OpenViewer(string moniker, object key) { Open(moniker, key); }
 	}
 
 	/// <summary>The home page plays the applet that calls the manufacturer picker.</summary>
