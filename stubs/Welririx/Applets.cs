@@ -86,16 +86,11 @@ namespace Welririx.UI.Web
 
 		protected virtual Result SetDefaultValues() { return Result.Success; }
 		public virtual Result InitView() { return Result.Success; }
-		protected virtual Result InitialLoad() { return Result.Success; }
-		protected virtual Result CheckContinue() { return Result.Success; }
-		protected virtual Result RetrieveStateSettings() { return Result.Success; }
-		protected virtual void SaveStateSettings(bool final) { }
+		protected internal virtual Result InitialLoad() { return Result.Success; }
+		protected internal virtual Result CheckContinue() { return Result.Success; }
+		protected internal virtual Result RetrieveStateSettings() { return Result.Success; }
+		protected internal virtual void SaveStateSettings(bool final) { }
 		protected virtual void CleanUpStateSettings() { m_State.Clear(); }
-
-		internal Result DoInitialLoad() { return InitialLoad(); }
-		internal Result DoCheckContinue() { return CheckContinue(); }
-		internal Result DoRetrieveStateSettings() { return RetrieveStateSettings(); }
-		internal void DoSaveStateSettings(bool final) { SaveStateSettings(final); }
 
 		public object GetStateValue(string name) { return m_State[name]; }
 		public void SaveStateValue(string name, object value) { m_State[name] = value; }
@@ -301,7 +296,7 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>A new item in the grid's bound collection for each added row.</summary>
-		protected virtual Result BindAddedGridRows(GridState grid, out bool bContinue)
+		protected internal virtual Result BindAddedGridRows(GridState grid, out bool bContinue)
 		{
 			var collection = (ComponentCollection)GetComponentProperty(grid.Bind);
 			foreach (GridState.GridRow row in grid.AddedRows)
@@ -317,7 +312,7 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>Removes the items of the rows marked deleted from the grid's bound collection.</summary>
-		protected virtual Result DeleteGridRows(GridState gs, string comp)
+		protected internal virtual Result DeleteGridRows(GridState gs, string comp)
 		{
 			var collection = (ComponentCollection)GetComponentProperty(gs.Bind);
 			foreach (BusinessComponent item in collection)
@@ -326,8 +321,6 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		internal Result DoBindAddedGridRows(GridState grid) { bool more; return BindAddedGridRows(grid, out more); }
-		internal Result DoDeleteGridRows(GridState grid) { return DeleteGridRows(grid, grid.Bind.Split('.')[0]); }
 		#endregion
 	}
 
@@ -374,7 +367,7 @@ namespace Welririx.Search
 			return SetViewPage(PageUrl);
 		}
 
-		protected override Result InitialLoad() { return m_SearchAtOnce ? PerformSearch() : Result.Success; }
+		protected internal override Result InitialLoad() { return m_SearchAtOnce ? PerformSearch() : Result.Success; }
 
 		/// <summary>The EditBoxes with a Bind inside a SearchGridLayout, in page order.</summary>
 		IEnumerable<EditBox> SearchFields { get { return OwnControls<EditBox>().Where(b => b.Bind != null && b.InSearchLayout); } }

@@ -90,7 +90,7 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			foreach (VisualApplet applet in Applets) applet.DoRetrieveStateSettings();
+			foreach (VisualApplet applet in Applets) applet.RetrieveStateSettings();
 			foreach (IValueControl control in Descendants(this).OfType<IValueControl>().ToList())
 			{
 				VisualApplet applet = AppletFor((Control)control);
@@ -113,7 +113,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet applet in Applets.Where(a => a.Opened))
 			{
 				applet.Opened = false;
-				Run(applet, null, a => a.DoInitialLoad());
+				Run(applet, null, a => a.InitialLoad());
 			}
 		}
 
@@ -124,7 +124,7 @@ namespace Welririx.UI.Web.Controls
 			try
 			{
 				rule(applet);
-				if (applet != Applet) Applet.DoCheckContinue();
+				if (applet != Applet) Applet.CheckContinue();
 			}
 			catch (Exception ex)
 			{
@@ -140,7 +140,7 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
-			foreach (VisualApplet applet in Applets) applet.DoSaveStateSettings(false);
+			foreach (VisualApplet applet in Applets) applet.SaveStateSettings(false);
 			if (Portal.Portal.Next != null) Response.Redirect(Portal.Portal.Next);
 			string title = HeaderTitle ?? Applet.Title;
 			string header = "<p><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Home</a></p>" + (title == null ? "" : "<h2>" + HttpUtility.HtmlEncode(title) + "</h2>");
@@ -382,14 +382,14 @@ namespace Welririx.UI.Web.Controls
 					row.Cells.Add(new GridState.GridCell { Column = column, Value = Owner.VContext.ControlValues[CellName(column)] });
 				state.AddedRows = row.Cells.Any(c => !string.IsNullOrEmpty((string)c.Value)) ? new List<GridState.GridRow> { row } : new List<GridState.GridRow>();
 				if (AddMethod != null) page.Run(this, ClientID, AddMethod);
-				else page.Run(Owner, ClientID, a => a.DoBindAddedGridRows(state));
+				else page.Run(Owner, ClientID, a => { bool more; a.BindAddedGridRows(state, out more); });
 				foreach (GridColumn column in Columns) Owner.VContext.ControlValues.Remove(CellName(column));
 			}
 			else if (action == "delete")
 			{
 				state.DeletedKeys = new ArrayList(state.SelectedRows.Select(r => r.Key).ToList());
 				if (DeleteMethod != null) page.Run(this, ClientID, DeleteMethod);
-				else page.Run(Owner, ClientID, a => a.DoDeleteGridRows(state));
+				else page.Run(Owner, ClientID, a => a.DeleteGridRows(state, Bind.Split('.')[0]));
 				state.SelectedRows.Clear();
 			}
 			else if (action.StartsWith("popup:"))
