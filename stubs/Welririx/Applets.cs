@@ -285,7 +285,7 @@ namespace Welririx.UI.Web
 		/// <summary>Validates the page, then writes each CompList component in one transaction.</summary>
 		public virtual Result DefaultUpdateRule()
 		{
-			if (!ValidatePageControls()) return Result.Fail(ResultSeverity.Warning, "The page is not valid.");
+			if (!ValidatePageControls()) return Result.Fail(ResultSeverity.Error, "The page is not valid.");
 			Db.Begin();
 			Result result = Result.Success;
 			foreach (BusinessComponent component in CompList)
