@@ -122,17 +122,14 @@ namespace Welririx.Core.Business
 		#region Loading
 		Result Load(string column, object value)
 		{
-			try
+			Result found = Result.Success;
+			Result result = Attempt(() =>
 			{
 				DataTable rows = Db.Query("SELECT * FROM " + Table + " WHERE " + column + " = @p0", new[] { value });
-				if (rows.Rows.Count == 0) return Result.Fail(ResultSeverity.Error, "No " + Table + " with " + column + " " + value, true);
-				Fill(rows.Rows[0]);
-				return Result.Success;
-			}
-			catch (Exception ex)
-			{
-				return Result.Fail(ResultSeverity.Error, ex.Message);
-			}
+				if (rows.Rows.Count == 0) found = Result.Fail(ResultSeverity.Error, "No " + Table + " with " + column + " " + value, true);
+				else Fill(rows.Rows[0]);
+			});
+			return result + found;
 		}
 
 		public Result LoadByKey() { return Load(KeyName, Key); }
@@ -140,7 +137,8 @@ namespace Welririx.Core.Business
 		#endregion
 
 		#region Writing
-		Result Write(Action action)
+		/// <summary>Runs a data operation; an exception becomes an error result.</summary>
+		Result Attempt(Action action)
 		{
 			try
 			{
@@ -155,7 +153,7 @@ namespace Welririx.Core.Business
 
 		public Result Add()
 		{
-			return Write(() =>
+			return Attempt(() =>
 			{
 				Key = (int)Db.Query("SELECT IFNULL(MAX(" + KeyName + "), 1) + 1 FROM " + Table, new object[0]).Rows[0][0];
 				Dictionary<string, object> values = Values();
@@ -167,7 +165,7 @@ namespace Welririx.Core.Business
 
 		public Result Update()
 		{
-			return Write(() =>
+			return Attempt(() =>
 			{
 				Dictionary<string, object> values = Values();
 				values.Remove(KeyName);
@@ -179,7 +177,7 @@ namespace Welririx.Core.Business
 
 		public Result Delete()
 		{
-			return Write(() => Db.Execute("DELETE FROM " + Table + " WHERE " + KeyName + " = @p0", Key));
+			return Attempt(() => Db.Execute("DELETE FROM " + Table + " WHERE " + KeyName + " = @p0", Key));
 		}
 
 		/// <summary>With ProcessCollectionsRecursively: removed items are deleted, new ones added, the rest updated.</summary>
@@ -206,13 +204,11 @@ namespace Welririx.Core.Business
 		#endregion
 
 		#region Transactions
-		public Result BeginTransaction() { return Write(Db.Begin); }
-		public Result CommitTransaction() { return Write(() => Db.End(true)); }
-		public Result RollBackTransaction() { return Write(() => Db.End(false)); }
+		public Result BeginTransaction() { return Attempt(Db.Begin); }
+		public Result CommitTransaction() { return Attempt(() => Db.End(true)); }
+		public Result RollBackTransaction() { return Attempt(() => Db.End(false)); }
 		#endregion
-
 	}
-
 }
 
 namespace Welririx
