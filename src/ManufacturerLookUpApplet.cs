@@ -244,14 +244,15 @@ namespace Welririx.Resources
 		public Result DeleteConfirm()
 		{
 			Result rResult=Result.Success;
-			// Each key is deleted in turn and only the last result is returned; the "deleted"
-			// message is shown whatever the results were.
+			// Each key is deleted in turn and the results are combined; the "deleted" message is
+			// shown only when every delete succeeded, else the first failure's message.
 			foreach(int MfgKey in KeysToDelete )
 			{
-				rResult=DeleteMfg(MfgKey);
+				rResult+=DeleteMfg(MfgKey);
 			}
-			string strMessage = "";
-			ServerApplication.Strings.LoadLocalString(ref strMessage, this, "ManufacturerDeleted");
+			string strMessage = rResult.Message;
+			if (rResult.IsSuccess)
+				ServerApplication.Strings.LoadLocalString(ref strMessage, this, "ManufacturerDeleted");
 			OpenMessageBox (strMessage);
 
 			return rResult;
