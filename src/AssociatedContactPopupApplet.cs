@@ -96,7 +96,7 @@ namespace Welririx.Resources
 						{
 							//	set the component property using the no decorator version
 							//	then get the actual delegate property and set it
-							SetComponentProperty(visDel.Bind, (int)oVal);
+							SetComponentProperty(visDel.Bind, oVal);
 
 							IManufacturerContact aMfgContact = (IManufacturerContact)CompList.GetByID(m_MFGCNTC);
 

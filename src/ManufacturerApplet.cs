@@ -150,7 +150,7 @@ namespace Welririx.Resources
 				{
 					// The vendor code is taken from the gcVendorID cell and matched to the first
 					// collection item with that code.
-					sVendorID = (gr.Cells["gcVendorID"].Value).ToString();
+					sVendorID = gr.Cells["gcVendorID"].Value.ToString();
 					foreach (IVendorManufacturer aManufacturerVendorComponent in aManufacturerVendorCollection)
 					{
 						if (aManufacturerVendorComponent.Vendor.Code == sVendorID)

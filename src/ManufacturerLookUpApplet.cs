@@ -57,7 +57,7 @@ namespace Welririx.Resources
 				{
 					string strText="";
 					ServerApplication.Strings.LoadLocalString(ref strText, this, "DeleteManufacturer");
-					((LinkButton)btn).Text=strText;
+					btn.Text=strText;
 				}
 			}
 			else if(Command=="Expire")
@@ -65,7 +65,7 @@ namespace Welririx.Resources
 				EditBox eb=this.FindControl("ebExpiredDate") as EditBox;
 				if(eb!=null)
 				{
-					((TextBox)eb).Text=ServerApplication.GetDateNow().ToShortDateString();
+					eb.Text=ServerApplication.GetDateNow().ToShortDateString();
 				}
 			}
 			return rReturn;
@@ -106,8 +106,7 @@ namespace Welririx.Resources
 		protected override Result PerformSearch (DBOperativeCollection wheres, bool substitute)
 		{
 			Result rReturn = Result.Success;
-			string m_strSource  = "Resources";
-			string m_strObjID = m_MFG;
+			string strSource = "Resources";
 			if (wheres == null)
 			{
 				wheres = new DBOperativeCollection();
@@ -130,13 +129,13 @@ namespace Welririx.Resources
 				if(controlName==null || (bool)GetControlValue(controlName)==true)
 				{
 				DBOperativeCollection col1=new DBOperativeCollection();
-				col1.Add((new IDOperativeByCommonID(m_strSource, m_strObjID + ".EffectiveDate",ComparisonOperator.IsNull ,"null")));
-				col1.Add((new IDOperativeByCommonID(m_strSource, m_strObjID + ".EffectiveDate",ComparisonOperator.LessThanOrEqualTo  ,ServerApplication.GetDateToday())));
+				col1.Add((new IDOperativeByCommonID(strSource, m_MFG + ".EffectiveDate",ComparisonOperator.IsNull ,"null")));
+				col1.Add((new IDOperativeByCommonID(strSource, m_MFG + ".EffectiveDate",ComparisonOperator.LessThanOrEqualTo  ,ServerApplication.GetDateToday())));
 					wheres.Add(new IDOpNestCollection(col1, Concatinator.And, Concatinator.None));
 				
 				DBOperativeCollection col2= new DBOperativeCollection();
-				col2.Add(new IDOperativeByCommonID(m_strSource, m_strObjID + ".ExpireDate",ComparisonOperator.IsNull ,"null"));
-				col2.Add(new IDOperativeByCommonID(m_strSource, m_strObjID + ".ExpireDate",ComparisonOperator.GreaterThan ,ServerApplication.GetDateToday()));
+				col2.Add(new IDOperativeByCommonID(strSource, m_MFG + ".ExpireDate",ComparisonOperator.IsNull ,"null"));
+				col2.Add(new IDOperativeByCommonID(strSource, m_MFG + ".ExpireDate",ComparisonOperator.GreaterThan ,ServerApplication.GetDateToday()));
 					wheres.Add(new IDOpNestCollection(col2, Concatinator.And, Concatinator.None));
 				}
 
@@ -220,10 +219,7 @@ namespace Welririx.Resources
 		public Result OnMfgDelete()
 		{
 			Result rResult=Result.Success;
-			KeysToDelete =new ArrayList();
-			ArrayList RetKeys=new ArrayList();
-			rResult= GetMfgKeys (out RetKeys);
-			KeysToDelete =RetKeys;
+			rResult= GetMfgKeys (out KeysToDelete);
 			if(KeysToDelete.Count>0)
 			{
 				Command="Delete";
@@ -281,11 +277,8 @@ namespace Welririx.Resources
 		/// </summary>
 		public Result OnMfgExpire()
 		{
-					Result rResult=Result.Success;
-			KeysToExpire =new ArrayList();
-			ArrayList RetKeys=new ArrayList();
-			rResult= GetMfgKeys (out RetKeys);
-			KeysToExpire =RetKeys;
+			Result rResult=Result.Success;
+			rResult= GetMfgKeys (out KeysToExpire);
 			if(KeysToExpire.Count>0)
 			{
 				Command="Expire";
@@ -333,9 +326,8 @@ namespace Welririx.Resources
 				// an error box and returns the result so far.
 				if(KeysToExpire.Count>0)
 				{
-					DateTime dt=date;
 					foreach(int MfgKey in KeysToExpire)
-					rResult=DoMfgExpire (MfgKey, dt);
+					rResult=DoMfgExpire (MfgKey, date);
 				}
 			}
 			catch (Exception ex)

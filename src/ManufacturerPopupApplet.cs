@@ -104,7 +104,7 @@ namespace Welririx.Resources
 				EditBox eb = this.FindControl("SearchEdit_EBCode") as EditBox;
 				if(eb!=null)
 				{
-					((TextBox)eb).Text=strManufacturerID;
+					eb.Text=strManufacturerID;
 					rReturn+=PerformSearch();
 				}
 
@@ -156,7 +156,7 @@ namespace Welririx.Resources
 			// nothing is returned.
 			if (gsGridState != null && gsGridState.SelectedRows.Count == 1)
 			{
-				string strManufacturerID = ((object)gsGridState.SelectedRows[0].Cells["Manufacturer.Code"].Value).ToString();
+				string strManufacturerID = gsGridState.SelectedRows[0].Cells["Manufacturer.Code"].Value.ToString();
 			
 				rReturn+=CloseModalView(true, strManufacturerID);
 			}

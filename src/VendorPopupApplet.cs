@@ -45,7 +45,7 @@ namespace Welririx.Resources
 			EditBox eb = this.FindControl("SearchEdit_EBCode") as EditBox;
 			if (eb != null)
 			{
-				((TextBox)eb).Text = (string)GetStateValue("VendorID");
+				eb.Text = (string)GetStateValue("VendorID");
 				rReturn += PerformSearch();
 			}
 			return rReturn;
