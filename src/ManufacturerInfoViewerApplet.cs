@@ -147,13 +147,13 @@ namespace Welririx.Resources
 		//	to see if it already exists (i.e. If we should allow a duplicate entry into the
 		//	collection.
 		//********************************************************************************
-		private bool IsDuplicateContact(IManufacturer aMfg, int sKey)
+		private bool IsDuplicateContact(IManufacturer aMfg, int iKey)
 		{
 			bool bRetval = false;
 
 			foreach (IManufacturerContact aMfgContact in aMfg.ManufacturerContact)
 			{
-				if (sKey == aMfgContact.Contact.ContactKey)
+				if (iKey == aMfgContact.Contact.ContactKey)
 				{
 					bRetval = true;
 					break;

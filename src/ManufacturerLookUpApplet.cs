@@ -200,13 +200,13 @@ namespace Welririx.Resources
 
 		public Result OnConfirmOK()
 		{
-			string StrMessageNo="";
+			string strNextRule="";
 			// Only a pending Delete passes "DeleteConfirm" back when the window closes, so that
 			// handler runs next; any other command just closes.
-			if(Command=="Delete") StrMessageNo="DeleteConfirm";
+			if(Command=="Delete") strNextRule="DeleteConfirm";
 			else
 				return this.CloseModalView(false);
-			return this.CloseModalView(false, StrMessageNo);
+			return this.CloseModalView(false, strNextRule);
 		}
 
 		/// <summary>
@@ -282,9 +282,9 @@ namespace Welririx.Resources
 			if(KeysToExpire.Count>0)
 			{
 				Command="Expire";
-				string StrMessage = "";
-				ServerApplication.Strings.LoadLocalString(ref StrMessage, this, "ManufacturerExpire");
-				rResult=OpenModalWindow(PagePath + "/ExpireManufacturerConfirm.aspx", 420, 310, StrMessage);
+				string strMessage = "";
+				ServerApplication.Strings.LoadLocalString(ref strMessage, this, "ManufacturerExpire");
+				rResult=OpenModalWindow(PagePath + "/ExpireManufacturerConfirm.aspx", 420, 310, strMessage);
 			}
 			return rResult;
 		}
@@ -295,7 +295,7 @@ namespace Welririx.Resources
 		}
 
 		/// <summary>
-		/// Expire the set of Manufacturerses ,and closes the window
+		/// Expire the set of Manufacturers, and closes the window
 		/// Result and/or Result set will be returned to the calling object or function.
 		/// </summary>
 		/// <returns></returns>
